@@ -67,10 +67,11 @@ namespace AppServer
 
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
         {
-            if (!Host.Providers.ContainsKey(ProviderName))
+            List<object> records;
+            if (!Host.Providers.TryGetValue(ProviderName, out records))
                 throw new FaultException("Proveedor desconocido: " + ProviderName);
             string filter = Params[0].ToString();
-            List<object> found = Provider(ProviderName).Where(r => r.ToString().Contains(filter)).Take(Count < 0 ? int.MaxValue : Count).ToList();
+            List<object> found = records.Where(r => r.ToString().Contains(filter)).Take(Count < 0 ? int.MaxValue : Count).ToList();
             RecsOut = found.Count;
             return string.Join(",", found);
         }
