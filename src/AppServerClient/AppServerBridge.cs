@@ -321,7 +321,7 @@ namespace AppServerClient
             {
                 p_data_out = 0;
                 p_txtError = Err.Message;
-                return 0;
+                return -1;
 
             }
             catch (Exception Err)

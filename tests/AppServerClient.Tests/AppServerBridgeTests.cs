@@ -48,6 +48,9 @@ namespace AppServerClient.Tests
             Assert.Equal(new object[] { "admin" }, dataOut);
             Assert.Equal(1, bridge.ProgramLogin(new object[] { "admin", "wrong" }, out dataOut, out error));
             Assert.Equal("Usuario o clave no válidos", error);
+            server.Abort();
+            server = Server.Start(port, "admin", "secret");
+            Assert.NotEqual(0, bridge.ProgramLogin(new object[] { "admin", "secret" }, out dataOut, out error));
         }
 
         [Fact]
