@@ -245,8 +245,8 @@ namespace AppServerClient
             }
         }
 
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
@@ -257,7 +257,7 @@ namespace AppServerClient
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
 
 
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) != 0)
@@ -266,12 +266,12 @@ namespace AppServerClient
 
 
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
-       public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
 
-            com = new ServiceWrapper<IAppServerWcf>(valueA, valueB).Channel;
+            com = new ServiceWrapper<IAppServerWcf>(host, port).Channel;
         }
 
 

@@ -6,10 +6,9 @@ namespace KactusDiscovery
     {
         public T Channel { get; private set; }
 
-        // valueA: host name of the application server, valueB: its TCP port
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
-            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), "net.tcp://" + valueA + ":" + valueB + "/");
+            ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), "net.tcp://" + host + ":" + port + "/");
             Channel = factory.CreateChannel();
         }
     }
