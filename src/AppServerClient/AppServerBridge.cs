@@ -14,14 +14,14 @@ namespace AppServerClient
 #pragma warning disable 0618
     public class AppServerBridge : IAppServerBridge, Midas.IAppServer, IDisposable
     {
-        private IAppServerWcf com;
+        private IAppServerWcf channel;
 
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
             object AppServer_Result;
             try
             {
-                AppServer_Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                AppServer_Result = channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 
                 if (AppServer_Result == null)
                     return DBNull.Value;
@@ -36,7 +36,7 @@ namespace AppServerClient
             catch (CommunicationException)
             {
                 InicializaServer();
-                AppServer_Result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                AppServer_Result = channel.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 
                 if (AppServer_Result == null)
                     return DBNull.Value;
@@ -74,7 +74,7 @@ namespace AppServerClient
             object AppServer_Result;
             try
             {
-                AppServer_Result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Parameters, ref OwnerData);
+                AppServer_Result = channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Parameters, ref OwnerData);
                 Params = "";
                 return AppServer_Result;
             }
@@ -85,7 +85,7 @@ namespace AppServerClient
             catch (CommunicationException)
             {
                 InicializaServer();
-                AppServer_Result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Parameters, ref OwnerData);
+                AppServer_Result = channel.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Parameters, ref OwnerData);
                 Params = "";
                 return AppServer_Result;
             }
@@ -115,7 +115,7 @@ namespace AppServerClient
 
             try
             {
-                return com.AS_DataRequest(ProviderName, AppServer_parameters);
+                return channel.AS_DataRequest(ProviderName, AppServer_parameters);
 
             }
             catch (FaultException Err)
@@ -125,7 +125,7 @@ namespace AppServerClient
             catch (CommunicationException)
             {
                 InicializaServer();
-                return com.AS_DataRequest(ProviderName, AppServer_parameters);
+                return channel.AS_DataRequest(ProviderName, AppServer_parameters);
             }
             catch (TimeoutException Err)
             {
@@ -142,7 +142,7 @@ namespace AppServerClient
         {
             try
             {
-                return com.AS_GetProviderNames();
+                return channel.AS_GetProviderNames();
             }
             catch (FaultException Err)
             {
@@ -151,7 +151,7 @@ namespace AppServerClient
             catch (CommunicationException)
             {
                 InicializaServer();
-                return com.AS_GetProviderNames();
+                return channel.AS_GetProviderNames();
             }
             catch (TimeoutException Err)
             {
@@ -169,7 +169,7 @@ namespace AppServerClient
         {
             try
             {
-                return com.AS_GetParams(ProviderName, ref OwnerData);
+                return channel.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (FaultException Err)
             {
@@ -178,7 +178,7 @@ namespace AppServerClient
             catch (CommunicationException)
             {
                 InicializaServer();
-                return com.AS_GetParams(ProviderName, ref OwnerData);
+                return channel.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException Err)
             {
@@ -195,7 +195,7 @@ namespace AppServerClient
         {
             try
             {
-                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return channel.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
 
             }
             catch (FaultException Err)
@@ -205,7 +205,7 @@ namespace AppServerClient
             catch (CommunicationException)
             {
                 InicializaServer();
-                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return channel.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException Err)
             {
@@ -223,7 +223,7 @@ namespace AppServerClient
         {
             try
             {
-                com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+                channel.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
 
             }
             catch (FaultException Err)
@@ -271,7 +271,7 @@ namespace AppServerClient
             g_host = host;
             g_port = port;
 
-            com = new ServiceWrapper<IAppServerWcf>(host, port).Channel;
+            channel = new ServiceWrapper<IAppServerWcf>(host, port).Channel;
         }
 
 
@@ -281,12 +281,12 @@ namespace AppServerClient
 
         public void Dispose()
         {
-            if (this.com != null)
+            if (this.channel != null)
             {
-             if (((IClientChannel)(com)).State == CommunicationState.Faulted)
-                    ((IClientChannel) (com)).Abort();
+                if (((IClientChannel)channel).State == CommunicationState.Faulted)
+                    ((IClientChannel)channel).Abort();
                 else
-                 ((IClientChannel)(com)).Close();
+                    ((IClientChannel)channel).Close();
 
             }
 
@@ -301,7 +301,7 @@ namespace AppServerClient
 
                 object[] Parametros = (object[])p_data_in;
                 object[] AppSeridor_Resp;
-                int P_Result = com.ProgramLogin(Parametros, out AppSeridor_Resp, out p_txtError);
+                int P_Result = channel.ProgramLogin(Parametros, out AppSeridor_Resp, out p_txtError);
                 p_data_out = AppSeridor_Resp;
                 return P_Result;
             }
@@ -311,7 +311,7 @@ namespace AppServerClient
             }
             catch (CommunicationException Err)
             {
-                IClientChannel cnn = (IClientChannel)com;
+                IClientChannel cnn = (IClientChannel)channel;
                 if (cnn.State != CommunicationState.Opened)
                     throw new COMException(Err.Message);
                 else
@@ -348,7 +348,7 @@ namespace AppServerClient
             try
             {
                 object[] AppSeridor_Resp;
-                int P_Result = com.Generic(Parametros, out AppSeridor_Resp);
+                int P_Result = channel.Generic(Parametros, out AppSeridor_Resp);
                 pDataOUT = AppSeridor_Resp;
                 return P_Result;
             }
@@ -376,7 +376,7 @@ namespace AppServerClient
         {
             try
             {
-                return com.BuscarFechaServidor();
+                return channel.BuscarFechaServidor();
             }
             catch (FaultException Err)
             {
@@ -400,7 +400,7 @@ namespace AppServerClient
         {
             try
             {
-                com.ActualizarSalidas(pStCodProg);
+                channel.ActualizarSalidas(pStCodProg);
             }
             catch (FaultException Err)
             {
@@ -426,7 +426,7 @@ namespace AppServerClient
             {
                 object[] Parametros = (object[])pArrPrograma;
                 object[] AppSeridor_Resp;
-                com.BuscarPathProgramaArreglo(Parametros, pStParams, pStTipUsua, pStCodUsua, out AppSeridor_Resp);
+                channel.BuscarPathProgramaArreglo(Parametros, pStParams, pStTipUsua, pStCodUsua, out AppSeridor_Resp);
                 pDataOUT = AppSeridor_Resp;
             }
             catch (FaultException Err)
@@ -452,7 +452,7 @@ namespace AppServerClient
             try
             {
                 object[] Parametros = (object[])pDataIN;
-                int P_Result = com.GenerarRMT(Parametros);
+                int P_Result = channel.GenerarRMT(Parametros);
                 return P_Result;
             }
             catch (FaultException Err)
@@ -478,7 +478,7 @@ namespace AppServerClient
             try
             {
                 object[] Parametros = (object[])pDataIN;
-                com.AsignaEmpresa(Parametros);
+                channel.AsignaEmpresa(Parametros);
             }
             catch (FaultException Err)
             {
@@ -504,7 +504,7 @@ namespace AppServerClient
             {
                 object[] Parametros = (object[])pDataIN;
                 object[] AppSeridor_Resp;
-                int P_Result = com.EjecutarSQL(Parametros, out AppSeridor_Resp, out pStError);
+                int P_Result = channel.EjecutarSQL(Parametros, out AppSeridor_Resp, out pStError);
                 pDataOUT = AppSeridor_Resp;
                 return P_Result;
             }
