@@ -300,9 +300,9 @@ namespace AppServerClient
                 g_data_in = p_data_in;
 
                 object[] Parametros = (object[])p_data_in;
-                object[] AppSeridor_Resp;
-                int P_Result = channel.ProgramLogin(Parametros, out AppSeridor_Resp, out p_txtError);
-                p_data_out = AppSeridor_Resp;
+                object[] AppServidor_Resp;
+                int P_Result = channel.ProgramLogin(Parametros, out AppServidor_Resp, out p_txtError);
+                p_data_out = AppServidor_Resp;
                 return P_Result;
             }
             catch (FaultException Err)
@@ -347,9 +347,9 @@ namespace AppServerClient
 
             try
             {
-                object[] AppSeridor_Resp;
-                int P_Result = channel.Generic(Parametros, out AppSeridor_Resp);
-                pDataOUT = AppSeridor_Resp;
+                object[] AppServidor_Resp;
+                int P_Result = channel.Generic(Parametros, out AppServidor_Resp);
+                pDataOUT = AppServidor_Resp;
                 return P_Result;
             }
             catch (FaultException Err)
@@ -425,9 +425,9 @@ namespace AppServerClient
             try
             {
                 object[] Parametros = (object[])pArrPrograma;
-                object[] AppSeridor_Resp;
-                channel.BuscarPathProgramaArreglo(Parametros, pStParams, pStTipUsua, pStCodUsua, out AppSeridor_Resp);
-                pDataOUT = AppSeridor_Resp;
+                object[] AppServidor_Resp;
+                channel.BuscarPathProgramaArreglo(Parametros, pStParams, pStTipUsua, pStCodUsua, out AppServidor_Resp);
+                pDataOUT = AppServidor_Resp;
             }
             catch (FaultException Err)
             {
@@ -503,9 +503,9 @@ namespace AppServerClient
             try
             {
                 object[] Parametros = (object[])pDataIN;
-                object[] AppSeridor_Resp;
-                int P_Result = channel.EjecutarSQL(Parametros, out AppSeridor_Resp, out pStError);
-                pDataOUT = AppSeridor_Resp;
+                object[] AppServidor_Resp;
+                int P_Result = channel.EjecutarSQL(Parametros, out AppServidor_Resp, out pStError);
+                pDataOUT = AppServidor_Resp;
                 return P_Result;
             }
             catch (FaultException Err)
