@@ -2,7 +2,6 @@ using System;
 using AppServerClient.ServiceReference;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
-using AppServerClient;
 using KactusDiscovery;
 
 namespace AppServerClient
@@ -63,7 +62,7 @@ namespace AppServerClient
 
             object[] Parameters;
 
-            if (Params is object[] && !(Params is DBNull))
+            if (Params is object[])
                 Parameters = (object[])Params;
             else
             {
@@ -311,11 +310,7 @@ namespace AppServerClient
             }
             catch (CommunicationException Err)
             {
-                IClientChannel cnn = (IClientChannel)channel;
-                if (cnn.State != CommunicationState.Opened)
-                    throw new COMException(Err.Message);
-                else
-                    throw new COMException(Err.Message);
+                throw new COMException(Err.Message);
             }
             catch (TimeoutException Err)
             {
@@ -452,8 +447,7 @@ namespace AppServerClient
             try
             {
                 object[] Parametros = (object[])pDataIN;
-                int P_Result = channel.GenerarRMT(Parametros);
-                return P_Result;
+                return channel.GenerarRMT(Parametros);
             }
             catch (FaultException Err)
             {
